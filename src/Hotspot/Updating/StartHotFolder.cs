@@ -1,0 +1,294 @@
+namespace Hotspot.Updating
+{
+    using System;
+    using System.Diagnostics;
+    using System.IO;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+    using System.Windows;
+    using System.Windows.Interop;
+    using System.Windows.Media;
+    using System.Windows.Media.Imaging;
+    using Hotspot.Helper;
+    using Resources;
+    using Configuration;
+
+    internal class UpdateManager
+    {
+        private static UpdateManager instance = null;
+        private static readonly object syncRoot = new object();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private UpdateManager()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        ~UpdateManager()
+        {
+            this.Dispose();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static UpdateManager GetInstance()
+        {
+            if (instance == null)
+            {
+                lock (syncRoot)
+                {
+                    if (instance == null)
+                    {
+                        instance = new UpdateManager();
+                    }
+                }
+            }
+            return instance;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool StartHidden(string fileName)
+        {
+            return this.RunProcess(fileName, null, ProcessWindowStyle.Hidden);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool RunProcess(string fileName, string arguments, ProcessWindowStyle windowStyle)
+        {
+            bool success = false;
+            using (Process process = new Process())
+            {
+                process.StartInfo.FileName = fileName;
+                process.StartInfo.WindowStyle = windowStyle;
+                process.StartInfo.Arguments = arguments;
+                try
+                {
+                    process.Start();
+                    process.WaitForExit();
+                    process.Close();
+                    success = true;
+                }
+                catch (Exception ex)
+                {
+                    Log.Write(StringResources.GetString(1322) + ex.ToString());
+                }
+            }
+            return success;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string ExecuteCmdScript(string script)
+        {
+            if (string.IsNullOrEmpty(script))
+            {
+                return "";
+            }
+            try
+            {
+                Process process = new Process();
+                process.StartInfo.FileName = StringResources.GetString(1348);
+                process.StartInfo.UseShellExecute = false;
+                process.StartInfo.RedirectStandardInput = true;
+                process.StartInfo.RedirectStandardOutput = true;
+                process.StartInfo.RedirectStandardError = true;
+                process.StartInfo.CreateNoWindow = true;
+                process.Start();
+                process.StandardInput.WriteLine(StringResources.GetString(1366));
+                process.StandardInput.WriteLine(script);
+                process.StandardInput.WriteLine(StringResources.GetString(1386));
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
+            catch (Exception ex)
+            {
+                Log.Write(StringResources.GetString(1398) + ex.ToString());
+                return "";
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string ExecuteCommand(string command)
+        {
+            if (string.IsNullOrEmpty(command))
+            {
+                return "";
+            }
+            try
+            {
+                Process process = new Process();
+                process.StartInfo.FileName = StringResources.GetString(1348);
+                process.StartInfo.UseShellExecute = false;
+                process.StartInfo.RedirectStandardInput = true;
+                process.StartInfo.RedirectStandardOutput = true;
+                process.StartInfo.RedirectStandardError = true;
+                process.StartInfo.CreateNoWindow = true;
+                process.Start();
+                process.StandardInput.WriteLine(command);
+                process.StandardInput.WriteLine(StringResources.GetString(1386));
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
+            catch (Exception ex)
+            {
+                Log.Write(StringResources.GetString(1398) + ex.ToString());
+                return "";
+            }
+        }
+
+        [DllImport("wininet", EntryPoint = "InternetGetConnectedState")]
+        private static extern bool InternetGetConnectedState(out int flags, int reserved);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsConnected()
+        {
+            int flags = 0;
+            if (InternetGetConnectedState(out flags, 0))
+            {
+                return true;
+            }
+            return false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RunWithLoading(Action action, string message)
+        {
+            if (action == null)
+            {
+                return;
+            }
+            Control.Loading loading = new Control.Loading(action);
+            if (string.IsNullOrEmpty(message))
+            {
+                message = StringResources.GetString(1428);
+            }
+            loading.lblMsg.Content = message;
+            loading.Start();
+            loading.ShowDialog();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GetVersion()
+        {
+            return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Update()
+        {
+            UpdateManager.GetInstance().RunWithLoading(new Action(UpdateManager.DownloadAndInstallUpdate), StringResources.GetString(1446));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static BitmapSource ToBitmapSource(System.Drawing.Bitmap bitmap)
+        {
+            return Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static System.Drawing.Bitmap ToBitmap(BitmapSource source)
+        {
+            System.Drawing.Bitmap bitmap;
+            using (MemoryStream stream = new MemoryStream())
+            {
+                BitmapEncoder encoder = new BmpBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(source));
+                encoder.Save(stream);
+                bitmap = new System.Drawing.Bitmap(stream);
+            }
+            return bitmap;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void DownloadAndInstallUpdate()
+        {
+            Process process = null;
+            System.Net.WebClient client = new System.Net.WebClient();
+            string folder = SettingsReader.GetFirstSetting() + StringResources.GetString(1466);
+            client.DownloadFile(StringResources.GetString(1484), folder + StringResources.GetString(1566));
+            process = new Process();
+            process.StartInfo.WorkingDirectory = folder;
+            process.StartInfo.FileName = StringResources.GetString(1594);
+            process.StartInfo.Arguments = StringResources.GetString(1626) + UpdateManager.GetInstance().GetVersion() +
+                                    StringResources.GetString(1690);
+            process.StartInfo.CreateNoWindow = true;
+            process.Start();
+            process.WaitForExit();
+            process.Close();
+        }
+    }
+}
+
+namespace Hotspot.HotFolderMonitor
+{
+    using System.Runtime.CompilerServices;
+
+    public class Printer
+    {
+        private string printerName;
+        private string paperSizeName;
+        private System.Drawing.Printing.PaperSize paperSize;
+
+        public string PrinterName
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return printerName; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { printerName = value; }
+        }
+
+        public string PaperSizeName
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return paperSizeName; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { paperSizeName = value; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal System.Drawing.Printing.PaperSize GetPaperSize()
+        {
+            return paperSize;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void SetPaperSize(System.Drawing.Printing.PaperSize value)
+        {
+            paperSize = value;
+        }
+    }
+}
+
+namespace Hotspot.Model
+{
+    using System;
+    using System.Runtime.CompilerServices;
+
+    public class MyEventArgs : EventArgs
+    {
+        private int positionY;
+        private int positionX;
+
+        public int PositionY
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return positionY; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { positionY = value; }
+        }
+
+        public int PositionX
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return positionX; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { positionX = value; }
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Windows.Controls;
+using PrinterHelpers;
+using Configuration;
+using Hotspot.Model;
+using System.Windows;
+using System.Threading;
+using Resources;
+
+namespace Hotspot.Views.Pages
+{
+    /// <summary>
+    /// Page_系统设置.xaml 的交互逻辑
+    /// </summary>
+    public partial class Page_Two_系统设置 : Page
+    {
+        public static event EventHandler<MyEventArgs> TabChange;
+        public Page_Two_系统设置()
+        {
+            InitializeComponent();
+
+            textImage.Text = ConfigHelper.GetThirdSetting();//装载数据表
+            // The thread only posts back to the UI dispatcher. Printer listing and ComboBox
+            // updates still run on the UI thread, which owns the control.
+            Thread printThread = new Thread(ThreadStart_setPrinter);//加入打印机
+            printThread.SetApartmentState(ApartmentState.STA);
+            printThread.Start();
+        }
+
+        private void ThreadStart_setPrinter()
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                List<string> printers = PrinterInfo.InitPrinter();
+                foreach (string printer in printers)
+                {
+                    printerComboBox.Items.Add(printer);
+                }
+
+                // The saved printer is selected only if it is still installed; otherwise nothing
+                // is selected and a later save leaves PrintSet unchanged.
+                if (printerComboBox.Items.Contains(ConfigHelper.PrintSet))
+                {
+                    printerComboBox.SelectedValue = ConfigHelper.PrintSet;
+                }
+            }));
+        }
+
+        //抛事件
+        private void HandlerEvent2(int index, int size)
+        {
+            // index is passed as the next tab and size as the previous one.
+            HandlerEvent(index, size, StringResources.GetString(2410));
+        }
+        /// <summary>
+        /// /传递数据选项卡页码
+        /// </summary>
+        /// <param name="nextIndex"></param>
+        /// <param name="prevIndex"></param>
+        private void HandlerEvent(int nextIndex, int prevIndex, string name)
+        {
+            // With no subscribers the event is null and nothing is raised.
+            if (TabChange != null)
+            {
+                MyEventArgs tabArgs = new MyEventArgs();
+                tabArgs.PositionY = nextIndex;
+                tabArgs.PositionX = prevIndex;
+                TabChange.Invoke(this, tabArgs);
+            }
+        }
+        #region Button
+        private void SelectFile_Click(object e, System.Windows.RoutedEventArgs i)
+        {
+            System.Windows.Forms.FolderBrowserDialog o = new System.Windows.Forms.FolderBrowserDialog();
+            o.SelectedPath = ConfigHelper.GetThirdSetting();
+            if (o.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                textImage.Text = o.SelectedPath;
+            }
+        }
+        INIFileUtil ini = null;
+        private void button2_Click(object e, System.Windows.RoutedEventArgs i)
+        {
+            // This is recreated on every save so it follows the current INI path setting.
+            ini = new INIFileUtil(ConfigHelper.GetFifthSetting());
+            if (textImage.Text.Trim() == "")
+            {
+                System.Windows.MessageBox.Show(StringResources.GetString(2422));
+                return;
+            }
+            // The printer is written only when one is selected; the folder is saved either way.
+            if (printerComboBox.SelectedValue != null)
+            {
+                ini.IniWriteValue(StringResources.GetString(226), StringResources.GetString(316), printerComboBox.SelectedValue.ToString());
+                ConfigHelper.PrintSet = printerComboBox.SelectedValue.ToString();
+            }
+            ConfigHelper.SetThirdSetting(textImage.Text.Trim());
+            ini.IniWriteValue(StringResources.GetString(226), StringResources.GetString(286), textImage.Text.Trim());
+
+            System.Windows.Forms.MessageBox.Show(StringResources.GetString(2444));
+        }
+        #endregion
+    }
+}
