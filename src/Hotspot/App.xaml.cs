@@ -40,39 +40,39 @@ namespace Hotspot
         void InitStart()
         {
             //设置配置文件全局参数
-            GlobalSettings.SetFirstSetting(System.IO.Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName)); 
-            GlobalSettings.SetSecondSetting(StringResources.GetString(3342));
-            GlobalSettings.SetFifthSetting(GlobalSettings.GetSecondSetting() + StringResources.GetString(3360));
+            AppConfig.SetFirstSetting(System.IO.Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName)); 
+            AppConfig.SetSecondSetting(StringResources.GetString(3342));
+            AppConfig.SetFifthSetting(AppConfig.GetSecondSetting() + StringResources.GetString(3360));
 
             INIFileUtil IniHelper = null;
            
-            if (!File.Exists(GlobalSettings.GetFifthSetting()))
+            if (!File.Exists(AppConfig.GetFifthSetting()))
             {
                 // Close releases the handle File.Create returns, so the INI reader can open the
                 // empty file.
-                File.Create(GlobalSettings.GetFifthSetting()).Close();
+                File.Create(AppConfig.GetFifthSetting()).Close();
             }
 
-            if (!System.IO.Directory.Exists(GlobalSettings.GetFirstSetting() + StringResources.GetString(3422)))
+            if (!System.IO.Directory.Exists(AppConfig.GetFirstSetting() + StringResources.GetString(3422)))
             {
-                System.IO.Directory.CreateDirectory(GlobalSettings.GetFirstSetting() + StringResources.GetString(3422));
+                System.IO.Directory.CreateDirectory(AppConfig.GetFirstSetting() + StringResources.GetString(3422));
             }
 
-            IniHelper = new INIFileUtil(GlobalSettings.GetFifthSetting());
+            IniHelper = new INIFileUtil(AppConfig.GetFifthSetting());
 
 
             // Must run before ImageSave and PrintSet are read below.
             IniHelper.getConfigIni();
 
-            GlobalSettings.SetThirdSetting(IniHelper.ImageSave);
-            GlobalSettings.PrintSet = IniHelper.PrintSet;
-            GlobalSettings.SetFourthSetting(StringResources.GetString(3434));
-            GlobalSettings.SetSeventhSetting(AppPaths.GetInstance().GetMachineCode());
+            AppConfig.SetThirdSetting(IniHelper.ImageSave);
+            AppConfig.PrintSet = IniHelper.PrintSet;
+            AppConfig.SetFourthSetting(StringResources.GetString(3434));
+            AppConfig.SetSeventhSetting(AppPaths.GetInstance().GetMachineCode());
            
             // Starts false each run; only a verified code in Window_Reg sets it.
-            GlobalSettings.SetEighthFlag(false);
-            GlobalSettings.SetNinthSetting("");
-            GlobalSettings.SetTenthImage(null);
+            AppConfig.SetEighthFlag(false);
+            AppConfig.SetNinthSetting("");
+            AppConfig.SetTenthImage(null);
 
            
 

@@ -15,6 +15,8 @@ using Microsoft.Win32;
 using Hotspot.Helper;
 using Hotspot.Updating;
 using FileHelpers;
+using AppCore;
+using RegistryHelpers;
 using System.Timers;
 using System.Globalization;
 using System.Drawing;
@@ -68,7 +70,7 @@ namespace Hotspot.Views
             process1 = new Process();
             process2 = new Process();
             ip_stringC = "";
-            iniFileUtil = new INIFileUtil(AppPaths.ConfigFile);
+            iniFileUtil = new INIFileUtil(AppPaths.LICENSE_FILE);
             isFirstServer = true;   //第一次进入
             statusoutstring = "";
             isCreateWiFi = true;
@@ -79,7 +81,7 @@ namespace Hotspot.Views
             if (registryHelper.isRegedit(Registry.CurrentUser, @"Software\Microsoft\mMycViper", @"mytool"))
             {
                 check = registryHelper.GetRegeditValue(Registry.CurrentUser, @"Software\Microsoft\mMycViper", @"mytool");
-                Configuration.Helper.SetNinthSetting(check);
+                Configuration.AppConfig.SetNinthSetting(check);
             }
             else
             {
@@ -93,14 +95,14 @@ namespace Hotspot.Views
                 // The hex form is written to the current user's registry. The plain date goes into
                 // the sixth setting, which the trial day count reads.
                 registryHelper.SetRegeditValue(Registry.CurrentUser, @"Software\Microsoft\mMycViper", @"mytool", butstring);
-                Configuration.Helper.SetSixthSetting(check1);
-                Configuration.Helper.SetNinthSetting(butstring);
+                Configuration.AppConfig.SetSixthSetting(check1);
+                Configuration.AppConfig.SetNinthSetting(butstring);
                 Openport();
 
             }
 
-            if (!System.IO.Directory.Exists(AppPaths.ConfigFolder) ||  //config命名前置条件判断
-                 !System.IO.File.Exists(AppPaths.ConfigFile))
+            if (!System.IO.Directory.Exists(AppPaths.SERVERFOLDER) ||  //config命名前置条件判断
+                 !System.IO.File.Exists(AppPaths.LICENSE_FILE))
             {
                 // This runs synchronously, before the window is built. If the config folder or
                 // file is missing, CustomerRead has to be confirmed, otherwise the process exits.
@@ -169,7 +171,7 @@ namespace Hotspot.Views
                     //检测是否存在两种加密的license,若存在，替换
                     if (AppPaths.GetInstance().IsValidLicense(iniFileUtil.licenses))
                     {
-                        Configuration.Helper.SetEighthFlag(true);
+                        Configuration.AppConfig.SetEighthFlag(true);
                     }
                     else
                     {
@@ -186,20 +188,20 @@ namespace Hotspot.Views
                         }
                         String out1 = System.Text.Encoding.Default.GetString(buff);
                         de = out1;
-                        Configuration.Helper.SetSixthSetting(de);
+                        Configuration.AppConfig.SetSixthSetting(de);
                     }
                 }
             }
 
-            bool isCanUse = Configuration.Helper.IsRegistered();
+            bool isCanUse = Configuration.AppConfig.IsRegistered();
             if (!isCanUse)
             {
                 // An unregistered run writes the hex trial start into the License section of the
                 // ini file.
-                iniFileUtil.IniWriteValue("License", "use", Configuration.Helper.GetNinthSetting());
+                iniFileUtil.IniWriteValue("License", "use", Configuration.AppConfig.GetNinthSetting());
                 DateTimeFormatInfo dtFormat = new DateTimeFormatInfo();
                 dtFormat.ShortDatePattern = @"yyyy-MM-dd";
-                DateTime regDate = Convert.ToDateTime(Configuration.Helper.GetSixthSetting(),dtFormat);
+                DateTime regDate = Convert.ToDateTime(Configuration.AppConfig.GetSixthSetting(),dtFormat);
                 DateTime regCurrentDate = System.DateTime.Now.Date;
                 TimeSpan regSpan = regCurrentDate.Subtract(regDate);
                 // Adding 1 makes the start day count as day 1, so on the third calendar day dayout
@@ -275,7 +277,7 @@ namespace Hotspot.Views
 
             // A day's batch folder is the root folder from the third setting plus the date as
             // yyyy-MM-dd.
-            strFilePos = Configuration.Helper.GetThirdSetting()+ "\\" + DateTime.Now.ToString(@"yyyy-MM-dd");//每次获取当前日期
+            strFilePos = Configuration.AppConfig.GetThirdSetting()+ "\\" + DateTime.Now.ToString(@"yyyy-MM-dd");//每次获取当前日期
             AddPackages();
         }
 
@@ -384,7 +386,7 @@ namespace Hotspot.Views
         #region 工作方法
         private void Loadqrcodedatasend()//发送线程方法
         {
-            UpdateManager.GetInstance().StartHidden(Configuration.Helper.GetSecondSetting() + "\\loadqrcodedatasend.exe");
+            UpdateManager.GetInstance().StartHidden(Configuration.AppConfig.GetSecondSetting() + "\\loadqrcodedatasend.exe");
         }
 
         private string GetWifiType()//判断无线网卡是否关闭
@@ -555,9 +557,9 @@ namespace Hotspot.Views
         }
         public void ExitApp()
         {
-            if (File.Exists(Configuration.Helper.GetSecondSetting() + "\\loadqrcodedatasend.exe"))
+            if (File.Exists(Configuration.AppConfig.GetSecondSetting() + "\\loadqrcodedatasend.exe"))
             {
-                UpdateManager.GetInstance().StartHidden(Configuration.Helper.GetSecondSetting() + "\\loadqrcodedatasend.exe");
+                UpdateManager.GetInstance().StartHidden(Configuration.AppConfig.GetSecondSetting() + "\\loadqrcodedatasend.exe");
             }
         }
 
@@ -574,7 +576,7 @@ namespace Hotspot.Views
         #endregion
         private void dateTimePicker_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            strFilePos = Configuration.Helper.GetThirdSetting() + "\\" + dateTimePicker.SelectedDate.Value.ToString(@"yyyy-MM-dd");
+            strFilePos = Configuration.AppConfig.GetThirdSetting() + "\\" + dateTimePicker.SelectedDate.Value.ToString(@"yyyy-MM-dd");
             AddPackages();
 
         }
@@ -679,7 +681,7 @@ namespace Hotspot.Views
             // If no such adapter exists, connetname keeps the empty value set in the constructor.
             // Quotes are stripped for the same reason as in the create command.
             string out_ip = (@"cmd.exe /c netsh interface ip set address name=""" + connetname.Replace("\"", "") + @""" source=static addr=192.168.137.1").ToString();
-            UpdateManager.GetInstance().RunCommand(out_ip);
+            UpdateManager.GetInstance().ExecuteCommand(out_ip);
         }
 
 
@@ -712,7 +714,7 @@ namespace Hotspot.Views
             // instead of the previous date's batches.
             Packages = new ObservableCollection<Package>();
 
-            List<string> dirs = DirectoryHelper.GetDirs(strFilePos);
+            List<string> dirs = DirectoryHelper.GetSubDirectories(strFilePos);
             if (dirs == null)
             {
                 return;
@@ -896,7 +898,7 @@ namespace Hotspot.Views
 
         private void btnAllDel_Click(object sender, RoutedEventArgs e) //“删除选中”按钮
         {
-            if (Configuration.Helper.IsRegistered())
+            if (Configuration.AppConfig.IsRegistered())
             {
                 string messageboxTxt = "";
                 String folderpath = null;
@@ -954,7 +956,7 @@ namespace Hotspot.Views
         private void btnAllPrint_Click(object sender, RoutedEventArgs e)
         {
             // Printing and deleting are only available to registered users.
-            if (Configuration.Helper.IsRegistered())
+            if (Configuration.AppConfig.IsRegistered())
             {
                 if (outString != null)//判断是否选中文件
                 {
@@ -970,7 +972,7 @@ namespace Hotspot.Views
                     if (MessageBox.Show(messageboxTxt, caption, buttons, icons) == MessageBoxResult.Yes && Directory.Exists(outString))
                     {
                         // A null PrintSet means no printer has been configured.
-                        if (Configuration.Helper.PrintSet == null)
+                        if (Configuration.AppConfig.PrintSet == null)
                         {
                             MessageBox.Show("没有发现指定打印机");
                             return;
@@ -998,7 +1000,7 @@ namespace Hotspot.Views
             ImagePrinter fileToPrint = new ImagePrinter();
             fileToPrint.fileName = picstu;
             PrintDocument printDoc = new PrintDocument();
-            printDoc.PrinterSettings.PrinterName = Configuration.Helper.PrintSet;
+            printDoc.PrinterSettings.PrinterName = Configuration.AppConfig.PrintSet;
 
             printDoc.DocumentName = Path.GetFileName(fileToPrint.fileName);
             // Zero margins let the image use the whole page bounds.
@@ -1083,7 +1085,7 @@ namespace Hotspot.Views
                     windowConfig.ShowDialog();
                     break;
                 case "ShowWindow_AppInfo":
-                    if (Configuration.Helper.IsRegistered())
+                    if (Configuration.AppConfig.IsRegistered())
                     {
                         MessageBox.Show("您当前已经是注册用户，无需再注册！");
                         break;
@@ -1111,7 +1113,7 @@ namespace Hotspot.Views
                                 // If Source is empty or not a BitmapSource, the save fails and
                                 // ends in the catch below.
                                 var bitmapSource = this.QrImage.Source as BitmapSource;
-                                Bitmap qrCodeBitmap = UpdateManager.BitmapSourceToBitmap(bitmapSource);
+                                Bitmap qrCodeBitmap = UpdateManager.ToBitmap(bitmapSource);
                                 Bitmap mBitmap = new Bitmap(qrCodeBitmap);
                                 mBitmap.Save(sfd.FileName);
                                 qrCodeBitmap.Dispose();
@@ -1169,11 +1171,11 @@ namespace Hotspot.Views
         public void ImageMonitor()
         {
             // The root folder is created first, so the watcher has an existing folder to watch.
-            if (!System.IO.Directory.Exists(Configuration.Helper.GetThirdSetting()))//获取hotfolder.ini中路径
+            if (!System.IO.Directory.Exists(Configuration.AppConfig.GetThirdSetting()))//获取hotfolder.ini中路径
             {
-                System.IO.Directory.CreateDirectory(Configuration.Helper.GetThirdSetting());
+                System.IO.Directory.CreateDirectory(Configuration.AppConfig.GetThirdSetting());
             }
-            MyFileSystemWatcher watcher = new MyFileSystemWatcher(Configuration.Helper.GetThirdSetting());
+            MyFileSystemWatcher watcher = new MyFileSystemWatcher(Configuration.AppConfig.GetThirdSetting());
 
             watcher.Created += OnFileChanged;//创建文件夹触发事件
 

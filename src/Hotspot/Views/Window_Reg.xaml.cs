@@ -26,7 +26,7 @@ namespace Hotspot.Views
            {
                InitializeComponent();
                // Filled in App.InitStart, which must have run before this window is built.
-               string macode = GlobalSettings.GetSeventhSetting();
+               string macode = AppConfig.GetSeventhSetting();
                MaCode.Text = macode;
            }
 
@@ -34,7 +34,7 @@ namespace Hotspot.Views
            {
                isShowD = isshow;
                InitializeComponent();
-               string macode = GlobalSettings.GetSeventhSetting();
+               string macode = AppConfig.GetSeventhSetting();
                MaCode.Text = macode;
            }
 
@@ -95,9 +95,9 @@ namespace Hotspot.Views
             {
                 // Raised only after a passing check; App.InitStart resets it to false on every
                 // start.
-                GlobalSettings.SetEighthFlag(true);
+                AppConfig.SetEighthFlag(true);
                 INIFileUtil iniHelper = null;
-                iniHelper = new INIFileUtil(AppPaths.RegIniPath);
+                iniHelper = new INIFileUtil(AppPaths.LICENSE_FILE);
                 iniHelper.IniWriteValue(StringResources.GetString(226), StringResources.GetString(266), RegCode.Text.Trim());
                 if (isShowD)
                 {

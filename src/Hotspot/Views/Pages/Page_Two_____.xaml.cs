@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Controls;
 using PrinterHelpers;
+using AppCore;
 using Configuration;
 using Hotspot.Model;
 using System.Windows;
@@ -21,7 +22,7 @@ namespace Hotspot.Views.Pages
         {
             InitializeComponent();
 
-            textImage.Text = ConfigHelper.GetThirdSetting();//装载数据表
+            textImage.Text = AppConfig.GetThirdSetting();//装载数据表
             // The thread only posts back to the UI dispatcher. Printer listing and ComboBox
             // updates still run on the UI thread, which owns the control.
             Thread printThread = new Thread(ThreadStart_setPrinter);//加入打印机
@@ -33,7 +34,7 @@ namespace Hotspot.Views.Pages
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                List<string> printers = PrinterInfo.InitPrinter();
+                List<string> printers = PrinterInfo.GetPrinterNames();
                 foreach (string printer in printers)
                 {
                     printerComboBox.Items.Add(printer);
@@ -41,9 +42,9 @@ namespace Hotspot.Views.Pages
 
                 // The saved printer is selected only if it is still installed; otherwise nothing
                 // is selected and a later save leaves PrintSet unchanged.
-                if (printerComboBox.Items.Contains(ConfigHelper.PrintSet))
+                if (printerComboBox.Items.Contains(AppConfig.PrintSet))
                 {
-                    printerComboBox.SelectedValue = ConfigHelper.PrintSet;
+                    printerComboBox.SelectedValue = AppConfig.PrintSet;
                 }
             }));
         }
@@ -74,7 +75,7 @@ namespace Hotspot.Views.Pages
         private void SelectFile_Click(object e, System.Windows.RoutedEventArgs i)
         {
             System.Windows.Forms.FolderBrowserDialog o = new System.Windows.Forms.FolderBrowserDialog();
-            o.SelectedPath = ConfigHelper.GetThirdSetting();
+            o.SelectedPath = AppConfig.GetThirdSetting();
             if (o.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 textImage.Text = o.SelectedPath;
@@ -84,7 +85,7 @@ namespace Hotspot.Views.Pages
         private void button2_Click(object e, System.Windows.RoutedEventArgs i)
         {
             // This is recreated on every save so it follows the current INI path setting.
-            ini = new INIFileUtil(ConfigHelper.GetFifthSetting());
+            ini = new INIFileUtil(AppConfig.GetFifthSetting());
             if (textImage.Text.Trim() == "")
             {
                 System.Windows.MessageBox.Show(StringResources.GetString(2422));
@@ -94,9 +95,9 @@ namespace Hotspot.Views.Pages
             if (printerComboBox.SelectedValue != null)
             {
                 ini.IniWriteValue(StringResources.GetString(226), StringResources.GetString(316), printerComboBox.SelectedValue.ToString());
-                ConfigHelper.PrintSet = printerComboBox.SelectedValue.ToString();
+                AppConfig.PrintSet = printerComboBox.SelectedValue.ToString();
             }
-            ConfigHelper.SetThirdSetting(textImage.Text.Trim());
+            AppConfig.SetThirdSetting(textImage.Text.Trim());
             ini.IniWriteValue(StringResources.GetString(226), StringResources.GetString(286), textImage.Text.Trim());
 
             System.Windows.Forms.MessageBox.Show(StringResources.GetString(2444));

@@ -1,0 +1,50 @@
+using System.ComponentModel;
+using System.IO;
+
+namespace Hotspot
+{
+    /// <summary>
+    /// Tile for one photo batch folder, with a selection flag that notifies bindings when it
+    /// changes.
+    /// </summary>
+    public class Package : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+        bool _IsSelected;
+
+        /// <summary>
+        /// The batch folder.
+        /// </summary>
+        public string out_packagepath { get; private set; }
+
+        /// <summary>
+        /// The first photo found in the batch, shown on the tile.
+        /// </summary>
+        public string ImagePath { get; private set; }
+
+        public string PackageName { get; private set; }
+
+        public int ImageCount { get; private set; }
+
+        public bool IsSelected
+        {
+            get { return _IsSelected; }
+            set
+            {
+                _IsSelected = value;
+                if (PropertyChanged != null)
+                {
+                    PropertyChanged(this, new PropertyChangedEventArgs("IsSelected"));
+                }
+            }
+        }
+
+        public Package(string packagepath, string imagepath, int imagecount)
+        {
+            out_packagepath = packagepath;
+            ImagePath = imagepath;
+            PackageName = Path.GetFileName(packagepath);
+            ImageCount = imagecount;
+        }
+    }
+}
