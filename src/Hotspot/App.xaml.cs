@@ -33,6 +33,15 @@ namespace Hotspot
 
             //初始化
             InitStart(); 
+
+            // The initialisation dialog is the only window yet: closing it must not end the
+            // application before the main window from StartupUri exists.
+            ShutdownMode = ShutdownMode.OnExplicitShutdown;
+            if (new Window_Initail().ShowDialog() != true)
+            {
+                Environment.Exit(0);
+            }
+            ShutdownMode = ShutdownMode.OnLastWindowClose;
        
    
         }

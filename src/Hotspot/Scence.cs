@@ -35,7 +35,7 @@ namespace Hotspot
                 _IsSelected = value;
                 if (PropertyChanged != null)
                 {
-                    PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("PropertyChanged"));
+                    PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("IsSelected"));
                 }
             }
         }

@@ -261,6 +261,7 @@ namespace Hotspot.Views
             if (isCreateWiFi)
             {
                 GetWifiMessage();
+                QrImage.Source = CreateQrImgSorce("WIFI:T:WPA;S:" + txtwifiname.Text + ";P:" + txtwifipsd.Text + ";;", 200, 200);
             }
             //发送线程开始发送二维码
             Thread sendqr = new Thread(new ThreadStart(Loadqrcodedatasend));
@@ -781,9 +782,7 @@ namespace Hotspot.Views
             int tkey = filepath.IndexOf("\\", strFilePos.Length + 2);
             filepath = filepath.Substring(0, tkey);
 
-            DirectoryHelper.DeleteDirectory(filepath);
-            Thread.Sleep(200);
-            AddPackages();
+            Process.Start("explorer.exe", filepath);
         }
 
         private void Open_dele_Click(object sender, RoutedEventArgs e)
@@ -797,7 +796,9 @@ namespace Hotspot.Views
             string filepath = package.ImagePath;
             int tkey = filepath.IndexOf("\\", strFilePos.Length + 2);
             filepath = filepath.Substring(0, tkey);
-            Process.Start("rundll32.exe", filepath);
+            DirectoryHelper.DeleteDirectory(filepath);
+            Thread.Sleep(200);
+            AddPackages();
         }
 
         private void AddScence(string imgPath)
