@@ -37,43 +37,30 @@ namespace Hotspot.Tests
         }
 
         [Fact]
-        public void CopyCoordinatesForAnImageWiderThanTheTarget()
+        public void CopyCoordinatesInEachModeForWideAndTallImages()
         {
-            RectangleF target = new RectangleF(0, 0, 100, 100);
+            RectangleF target = new RectangleF(10, 20, 100, 100);
             SizeF wide = new SizeF(400, 200);
+            SizeF tall = new SizeF(200, 400);
 
             Calculations.CopyCoordinates scale = Calculations.ComputeCopyCoords(target, wide, CroppingModes.Scale);
             Assert.Equal(new RectangleF(0, 0, 400, 200), scale.Source);
-            Assert.Equal(new RectangleF(0, 25, 100, 50), scale.Destination);
+            Assert.Equal(new RectangleF(10, 45, 100, 50), scale.Destination);
+            Assert.Equal(new RectangleF(35, 20, 50, 100), Calculations.ComputeCopyCoords(target, tall, CroppingModes.Scale).Destination);
 
-            Calculations.CopyCoordinates stretch = Calculations.ComputeCopyCoords(target, wide, CroppingModes.Stretch);
-            Assert.Equal(new RectangleF(0, 0, 400, 200), stretch.Source);
+            Calculations.CopyCoordinates stretch = Calculations.ComputeCopyCoords(target, tall, CroppingModes.Stretch);
+            Assert.Equal(new RectangleF(0, 0, 200, 400), stretch.Source);
             Assert.Equal(target, stretch.Destination);
-
-            Calculations.CopyCoordinates center = Calculations.ComputeCopyCoords(target, wide, CroppingModes.CropCenter);
-            Assert.Equal(new RectangleF(100, 0, 200, 200), center.Source);
-            Assert.Equal(target, center.Destination);
-
-            Calculations.CopyCoordinates top = Calculations.ComputeCopyCoords(target, wide, CroppingModes.CropTop);
-            Assert.Equal(new RectangleF(100, 0, 200, 200), top.Source);
-        }
-
-        [Fact]
-        public void CopyCoordinatesForAnImageTallerThanTheTarget()
-        {
-            RectangleF target = new RectangleF(10, 20, 100, 100);
-            SizeF tall = new SizeF(200, 400);
-
-            Calculations.CopyCoordinates scale = Calculations.ComputeCopyCoords(target, tall, CroppingModes.Scale);
-            Assert.Equal(new RectangleF(35, 20, 50, 100), scale.Destination);
 
             Calculations.CopyCoordinates center = Calculations.ComputeCopyCoords(target, tall, CroppingModes.CropCenter);
             Assert.Equal(new RectangleF(0, 100, 200, 200), center.Source);
             Assert.Equal(target, center.Destination);
+            Assert.Equal(new RectangleF(100, 0, 200, 200), Calculations.ComputeCopyCoords(target, wide, CroppingModes.CropCenter).Source);
 
             Calculations.CopyCoordinates top = Calculations.ComputeCopyCoords(target, tall, CroppingModes.CropTop);
             Assert.Equal(new RectangleF(0, 0, 200, 200), top.Source);
             Assert.Equal(target, top.Destination);
+            Assert.Equal(new RectangleF(100, 0, 200, 200), Calculations.ComputeCopyCoords(target, wide, CroppingModes.CropTop).Source);
         }
 
         [Fact]
