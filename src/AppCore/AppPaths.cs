@@ -63,7 +63,7 @@ namespace AppCore
 
         public bool IsValidLicense(string text)
         {
-            return VerifyRegCode(text == null ? null : text.Trim());
+            return VerifyRegCode(text);
         }
 
         /// <summary>
