@@ -115,14 +115,6 @@ namespace Configuration
             _isOpenShare = value;
         }
 
-        /// <summary>
-        /// The eighth flag: set by a verified code or a valid stored licence, reset on each start.
-        /// </summary>
-        public static bool IsRegistered()
-        {
-            return _isOpenShare;
-        }
-
         public static string GetNinthSetting()
         {
             return _ninthSetting;

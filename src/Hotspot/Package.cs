@@ -18,9 +18,14 @@ namespace Hotspot
         public string out_packagepath { get; private set; }
 
         /// <summary>
-        /// The first photo found in the batch, shown on the tile.
+        /// The first photo found in the batch; the tile menu cuts the batch folder out of it.
         /// </summary>
         public string ImagePath { get; private set; }
+
+        /// <summary>
+        /// The first photo held in memory, so the tile does not keep the batch's file open.
+        /// </summary>
+        public System.Windows.Media.ImageSource imagesource { get; private set; }
 
         public string PackageName { get; private set; }
 
@@ -43,6 +48,7 @@ namespace Hotspot
         {
             out_packagepath = packagepath;
             ImagePath = imagepath;
+            imagesource = new Scence(imagepath).imagesource;
             PackageName = Path.GetFileName(packagepath);
             ImageCount = imagecount;
         }

@@ -193,7 +193,7 @@ namespace Hotspot.Views
                 }
             }
 
-            bool isCanUse = Configuration.AppConfig.IsRegistered();
+            bool isCanUse = Configuration.AppConfig.GetEighthFlag();
             if (!isCanUse)
             {
                 // An unregistered run writes the hex trial start into the License section of the
@@ -899,7 +899,7 @@ namespace Hotspot.Views
 
         private void btnAllDel_Click(object sender, RoutedEventArgs e) //“删除选中”按钮
         {
-            if (Configuration.AppConfig.IsRegistered())
+            if (Configuration.AppConfig.GetEighthFlag())
             {
                 string messageboxTxt = "";
                 String folderpath = null;
@@ -957,7 +957,7 @@ namespace Hotspot.Views
         private void btnAllPrint_Click(object sender, RoutedEventArgs e)
         {
             // Printing and deleting are only available to registered users.
-            if (Configuration.AppConfig.IsRegistered())
+            if (Configuration.AppConfig.GetEighthFlag())
             {
                 if (outString != null)//判断是否选中文件
                 {
@@ -1086,7 +1086,7 @@ namespace Hotspot.Views
                     windowConfig.ShowDialog();
                     break;
                 case "ShowWindow_AppInfo":
-                    if (Configuration.AppConfig.IsRegistered())
+                    if (Configuration.AppConfig.GetEighthFlag())
                     {
                         MessageBox.Show("您当前已经是注册用户，无需再注册！");
                         break;
