@@ -144,6 +144,7 @@ namespace FileHelpers
                     }
                     else
                     {
+                        File.SetAttributes(srcPath + Path.GetFileName(file), FileAttributes.Normal);
                         File.Delete(srcPath + Path.GetFileName(file));                         
                     }
 

@@ -46,7 +46,7 @@ namespace Hotspot
 
             // FileMode.Open requires the file to exist; a missing path throws here, before any
             // image is built.
-            System.IO.FileStream fs = System.IO.File.Open(imagepath, System.IO.FileMode.Open);
+            System.IO.FileStream fs = System.IO.File.Open(imagepath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
             System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
             System.IO.FileInfo f = new System.IO.FileInfo(imagepath);
             // The length is cast to int, so this read handles files only up to int.MaxValue bytes.

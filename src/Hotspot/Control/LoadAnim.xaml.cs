@@ -18,6 +18,9 @@ namespace Hotspot.Control
             t.AutoReset = true;
             t.Elapsed += new System.Timers.ElapsedEventHandler(TimedEvent);
             t.Start();
+            // The timer turns only while the control is in a window, so a removed control is freed.
+            Loaded += delegate { t.Start(); };
+            Unloaded += delegate { t.Stop(); };
         }
         /// <summary>
         /// Elapsed fires on a thread-pool thread, so the angle is changed through the Dispatcher on

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using Hotspot.Helper;
 
 namespace Hotspot.Control
 {
@@ -61,6 +62,11 @@ namespace Hotspot.Control
 
         private void ExeFinish(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Log.Write(e.Error.ToString());
+                MessageBox.Show(e.Error.Message);
+            }
             this.Close();
         }
 

@@ -98,11 +98,13 @@ namespace Hotspot.Updating
                 process.StartInfo.RedirectStandardError = true;
                 process.StartInfo.CreateNoWindow = true;
                 process.Start();
+                process.BeginErrorReadLine();
                 process.StandardInput.WriteLine(StringResources.GetString(1366));
                 process.StandardInput.WriteLine(script);
                 process.StandardInput.WriteLine(StringResources.GetString(1386));
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
+                process.Close();
                 return output;
             }
             catch (Exception ex)
@@ -129,10 +131,12 @@ namespace Hotspot.Updating
                 process.StartInfo.RedirectStandardError = true;
                 process.StartInfo.CreateNoWindow = true;
                 process.Start();
+                process.BeginErrorReadLine();
                 process.StandardInput.WriteLine(command);
                 process.StandardInput.WriteLine(StringResources.GetString(1386));
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
+                process.Close();
                 return output;
             }
             catch (Exception ex)
@@ -188,8 +192,15 @@ namespace Hotspot.Updating
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static BitmapSource ToBitmapSource(System.Drawing.Bitmap bitmap)
         {
-            return Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            // The BitmapSource copies the pixels, so the GDI handle is deleted right after.
+            IntPtr hBitmap = bitmap.GetHbitmap();
+            BitmapSource source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
+            return source;
         }
+
+        [DllImport("gdi32")]
+        private static extern int DeleteObject(IntPtr o);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static System.Drawing.Bitmap ToBitmap(BitmapSource source)
@@ -200,7 +211,11 @@ namespace Hotspot.Updating
                 BitmapEncoder encoder = new BmpBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(source));
                 encoder.Save(stream);
-                bitmap = new System.Drawing.Bitmap(stream);
+                // A Bitmap read from a stream needs it while it lives, so a copy is returned.
+                using (System.Drawing.Bitmap streamBitmap = new System.Drawing.Bitmap(stream))
+                {
+                    bitmap = new System.Drawing.Bitmap(streamBitmap);
+                }
             }
             return bitmap;
         }

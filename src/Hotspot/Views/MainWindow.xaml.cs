@@ -327,7 +327,7 @@ namespace Hotspot.Views
         public void CheckServer()
         {
             // GetProcessesByName takes the name without ".exe". A lamp turns green when at least
-            // one process with that name exists.
+            // one process of each name it shows exists.
             Process[] processMS = Process.GetProcessesByName("Hotspot.HotSpot");
             if (processMS.Length <= 0)
             {
@@ -345,7 +345,7 @@ namespace Hotspot.Views
             }
 
             Process[] processapach = Process.GetProcessesByName("Hotspot.hotfolder");
-            if (processapach.Length <= 0)
+            if (processapach.Length <= 0 || processMS.Length <= 0)
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -577,6 +577,9 @@ namespace Hotspot.Views
         #endregion
         private void dateTimePicker_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
+            // A cleared date keeps the listed date folder.
+            if (dateTimePicker.SelectedDate == null)
+                return;
             strFilePos = Configuration.AppConfig.GetThirdSetting() + "\\" + dateTimePicker.SelectedDate.Value.ToString(@"yyyy-MM-dd");
             AddPackages();
 
@@ -912,7 +915,7 @@ namespace Hotspot.Views
                 }
                 else
                 {
-                    messageboxTxt = "确认删除" + dateTimePicker.SelectedDate.Value.ToString(@"yyyy-MM-dd") + "这个文件夹集合吗？";
+                    messageboxTxt = "确认删除" + Path.GetFileName(strFilePos) + "这个文件夹集合吗？";
                 }
                 string caption = "提示";
                 MessageBoxButton buttons = MessageBoxButton.YesNo;
@@ -1116,7 +1119,8 @@ namespace Hotspot.Views
                                 var bitmapSource = this.QrImage.Source as BitmapSource;
                                 Bitmap qrCodeBitmap = UpdateManager.ToBitmap(bitmapSource);
                                 Bitmap mBitmap = new Bitmap(qrCodeBitmap);
-                                mBitmap.Save(sfd.FileName);
+                                mBitmap.Save(sfd.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                mBitmap.Dispose();
                                 qrCodeBitmap.Dispose();
                                 MessageBox.Show("二维码保存完成!");
                             }
@@ -1142,6 +1146,7 @@ namespace Hotspot.Views
 
         #region 添加文件监视
         private int flag_stop = 0;//开启结束
+        private MyFileSystemWatcher watcher;
         private void startImageMonitor(object sender, RoutedEventArgs e)
         {
             // Each click on start creates a new thread and a new watcher.
@@ -1176,7 +1181,10 @@ namespace Hotspot.Views
             {
                 System.IO.Directory.CreateDirectory(Configuration.AppConfig.GetThirdSetting());
             }
-            MyFileSystemWatcher watcher = new MyFileSystemWatcher(Configuration.AppConfig.GetThirdSetting());
+            // A new start replaces the previous watcher, so each new file refreshes the list once.
+            if (watcher != null)
+                watcher.Dispose();
+            watcher = new MyFileSystemWatcher(Configuration.AppConfig.GetThirdSetting());
 
             watcher.Created += OnFileChanged;//创建文件夹触发事件
 

@@ -177,8 +177,11 @@ namespace Hotspot.Views
 
         private void Button_Close_Click(object sender, RoutedEventArgs e)
         {
-            backgroundWorker1.CancelAsync();
-            this.DialogResult = false;
+            // While loading runs, its completion closes the window.
+            if (backgroundWorker1.IsBusy)
+                backgroundWorker1.CancelAsync();
+            else
+                this.DialogResult = false;
 
         }
         #endregion
