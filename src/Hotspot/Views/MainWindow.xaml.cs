@@ -1146,7 +1146,7 @@ namespace Hotspot.Views
 
         #region 添加文件监视
         private int flag_stop = 0;//开启结束
-        private MyFileSystemWatcher watcher;
+        private FileSystemWatcher watcher;
         private void startImageMonitor(object sender, RoutedEventArgs e)
         {
             // Each click on start creates a new thread and a new watcher.
@@ -1184,7 +1184,7 @@ namespace Hotspot.Views
             // A new start replaces the previous watcher, so each new file refreshes the list once.
             if (watcher != null)
                 watcher.Dispose();
-            watcher = new MyFileSystemWatcher(Configuration.AppConfig.GetThirdSetting());
+            watcher = new FileSystemWatcher(Configuration.AppConfig.GetThirdSetting());
 
             watcher.Created += OnFileChanged;//创建文件夹触发事件
 
