@@ -6,8 +6,6 @@ namespace Hotspot
 
     public class PackageSelectStatusToBgPathConverter : IValueConverter
     {
-        [System.Runtime.CompilerServices.MethodImpl(
-            System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             if ((bool) value)
@@ -15,8 +13,6 @@ namespace Hotspot
             return StringResources.GetString(1850);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(
-            System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public object ConvertBack(object value, Type targetType, object parameter,
             System.Globalization.CultureInfo culture)
         {

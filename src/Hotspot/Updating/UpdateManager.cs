@@ -3,7 +3,6 @@ namespace Hotspot.Updating
     using System;
     using System.Diagnostics;
     using System.IO;
-    using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
     using System.Windows;
     using System.Windows.Interop;
@@ -18,18 +17,15 @@ namespace Hotspot.Updating
         private static UpdateManager instance = null;
         private static readonly object syncRoot = new object();
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private UpdateManager()
         {
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         ~UpdateManager()
         {
             this.Dispose();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static UpdateManager GetInstance()
         {
             if (instance == null)
@@ -45,19 +41,16 @@ namespace Hotspot.Updating
             return instance;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
             GC.SuppressFinalize(this);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool StartHidden(string fileName)
         {
             return this.RunProcess(fileName, null, ProcessWindowStyle.Hidden);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool RunProcess(string fileName, string arguments, ProcessWindowStyle windowStyle)
         {
             bool success = false;
@@ -81,7 +74,6 @@ namespace Hotspot.Updating
             return success;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string ExecuteCmdScript(string script)
         {
             if (string.IsNullOrEmpty(script))
@@ -114,7 +106,6 @@ namespace Hotspot.Updating
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string ExecuteCommand(string command)
         {
             if (string.IsNullOrEmpty(command))
@@ -149,7 +140,6 @@ namespace Hotspot.Updating
         [DllImport("wininet", EntryPoint = "InternetGetConnectedState")]
         private static extern bool InternetGetConnectedState(out int flags, int reserved);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsConnected()
         {
             int flags = 0;
@@ -160,7 +150,6 @@ namespace Hotspot.Updating
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RunWithLoading(Action action, string message)
         {
             if (action == null)
@@ -177,19 +166,16 @@ namespace Hotspot.Updating
             loading.ShowDialog();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetVersion()
         {
             return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update()
         {
             UpdateManager.GetInstance().RunWithLoading(new Action(UpdateManager.DownloadAndInstallUpdate), StringResources.GetString(1446));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static BitmapSource ToBitmapSource(System.Drawing.Bitmap bitmap)
         {
             // The BitmapSource copies the pixels, so the GDI handle is deleted right after.
@@ -202,7 +188,6 @@ namespace Hotspot.Updating
         [DllImport("gdi32")]
         private static extern int DeleteObject(IntPtr o);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static System.Drawing.Bitmap ToBitmap(BitmapSource source)
         {
             System.Drawing.Bitmap bitmap;
@@ -220,7 +205,6 @@ namespace Hotspot.Updating
             return bitmap;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void DownloadAndInstallUpdate()
         {
             Process process = null;
@@ -242,8 +226,6 @@ namespace Hotspot.Updating
 
 namespace Hotspot.HotFolderMonitor
 {
-    using System.Runtime.CompilerServices;
-
     public class Printer
     {
         private string printerName;
@@ -252,27 +234,21 @@ namespace Hotspot.HotFolderMonitor
 
         public string PrinterName
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return printerName; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { printerName = value; }
         }
 
         public string PaperSizeName
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return paperSizeName; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { paperSizeName = value; }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal System.Drawing.Printing.PaperSize GetPaperSize()
         {
             return paperSize;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetPaperSize(System.Drawing.Printing.PaperSize value)
         {
             paperSize = value;
@@ -283,7 +259,6 @@ namespace Hotspot.HotFolderMonitor
 namespace Hotspot.Model
 {
     using System;
-    using System.Runtime.CompilerServices;
 
     public class MyEventArgs : EventArgs
     {
@@ -292,17 +267,13 @@ namespace Hotspot.Model
 
         public int PositionY
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return positionY; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { positionY = value; }
         }
 
         public int PositionX
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return positionX; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { positionX = value; }
         }
     }
