@@ -9,19 +9,15 @@ namespace Configuration
         /// Every string setting is null until set, and the flag is false until set; callers must
         /// handle the unset case.
         /// </summary>
-        static string _hotspotpath = null;
+        static string _appFolder = null;
 
-        /// <summary>
-        /// _hotspotpath and _hotspotPath differ only by letter case and are separate fields, read
-        /// by the first and second accessors.
-        /// </summary>
-        static string _hotspotPath = null;
+        static string _hotspotFolder = null;
 
-        static string _effectpath = null;
+        static string _imageSaveFolder = null;
 
         static string _torchcolorpath = null;
 
-        static string _auxModePath = null;
+        static string _configIniPath = null;
 
         static string _previewError = null;
 
@@ -35,34 +31,34 @@ namespace Configuration
 
         static System.Windows.Media.ImageSource _codeImage;
 
-        public static string GetFirstSetting()
+        public static string GetAppFolder()
         {
-            return _hotspotpath;
+            return _appFolder;
         }
 
-        public static void SetFirstSetting(string value)
+        public static void SetAppFolder(string value)
         {
-            _hotspotpath = value;
+            _appFolder = value;
         }
 
-        public static string GetSecondSetting()
+        public static string GetHotspotFolder()
         {
-            return _hotspotPath;
+            return _hotspotFolder;
         }
 
-        public static void SetSecondSetting(string value)
+        public static void SetHotspotFolder(string value)
         {
-            _hotspotPath = value;
+            _hotspotFolder = value;
         }
 
-        public static string GetThirdSetting()
+        public static string GetImageSaveFolder()
         {
-            return _effectpath;
+            return _imageSaveFolder;
         }
 
-        public static void SetThirdSetting(string value)
+        public static void SetImageSaveFolder(string value)
         {
-            _effectpath = value;
+            _imageSaveFolder = value;
         }
 
         public static string GetFourthSetting()
@@ -75,14 +71,14 @@ namespace Configuration
             _torchcolorpath = value;
         }
 
-        public static string GetFifthSetting()
+        public static string GetConfigIniPath()
         {
-            return _auxModePath;
+            return _configIniPath;
         }
 
-        public static void SetFifthSetting(string value)
+        public static void SetConfigIniPath(string value)
         {
-            _auxModePath = value;
+            _configIniPath = value;
         }
 
         public static string GetSixthSetting()
@@ -136,15 +132,15 @@ namespace Configuration
         }
 
         /// <summary>
-        /// Holds the shared code image; it stays null until SetTenthImage is called, and every
+        /// Holds the shared code image; it stays null until SetCodeImage is called, and every
         /// reader gets the same instance.
         /// </summary>
-        public static System.Windows.Media.ImageSource GetTenthImage()
+        public static System.Windows.Media.ImageSource GetCodeImage()
         {
             return _codeImage;
         }
 
-        public static void SetTenthImage(System.Windows.Media.ImageSource value)
+        public static void SetCodeImage(System.Windows.Media.ImageSource value)
         {
             _codeImage = value;
         }

@@ -49,31 +49,31 @@ namespace Hotspot
         void InitStart()
         {
             //设置配置文件全局参数
-            AppConfig.SetFirstSetting(System.IO.Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName)); 
-            AppConfig.SetSecondSetting(StringResources.GetString(3342));
-            AppConfig.SetFifthSetting(AppConfig.GetSecondSetting() + StringResources.GetString(3360));
+            AppConfig.SetAppFolder(System.IO.Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName)); 
+            AppConfig.SetHotspotFolder(StringResources.GetString(3342));
+            AppConfig.SetConfigIniPath(AppConfig.GetHotspotFolder() + StringResources.GetString(3360));
 
             INIFileUtil IniHelper = null;
            
-            if (!File.Exists(AppConfig.GetFifthSetting()))
+            if (!File.Exists(AppConfig.GetConfigIniPath()))
             {
                 // Close releases the handle File.Create returns, so the INI reader can open the
                 // empty file.
-                File.Create(AppConfig.GetFifthSetting()).Close();
+                File.Create(AppConfig.GetConfigIniPath()).Close();
             }
 
-            if (!System.IO.Directory.Exists(AppConfig.GetFirstSetting() + StringResources.GetString(3422)))
+            if (!System.IO.Directory.Exists(AppConfig.GetAppFolder() + StringResources.GetString(3422)))
             {
-                System.IO.Directory.CreateDirectory(AppConfig.GetFirstSetting() + StringResources.GetString(3422));
+                System.IO.Directory.CreateDirectory(AppConfig.GetAppFolder() + StringResources.GetString(3422));
             }
 
-            IniHelper = new INIFileUtil(AppConfig.GetFifthSetting());
+            IniHelper = new INIFileUtil(AppConfig.GetConfigIniPath());
 
 
             // Must run before ImageSave and PrintSet are read below.
             IniHelper.getConfigIni();
 
-            AppConfig.SetThirdSetting(IniHelper.ImageSave);
+            AppConfig.SetImageSaveFolder(IniHelper.ImageSave);
             AppConfig.PrintSet = IniHelper.PrintSet;
             AppConfig.SetFourthSetting(StringResources.GetString(3434));
             AppConfig.SetSeventhSetting(AppPaths.GetInstance().GetMachineCode());
@@ -81,7 +81,7 @@ namespace Hotspot
             // Starts false each run; only a verified code in Window_Reg sets it.
             AppConfig.SetEighthFlag(false);
             AppConfig.SetNinthSetting("");
-            AppConfig.SetTenthImage(null);
+            AppConfig.SetCodeImage(null);
 
            
 

@@ -209,7 +209,7 @@ namespace Hotspot.Updating
         {
             Process process = null;
             System.Net.WebClient client = new System.Net.WebClient();
-            string folder = AppConfig.GetFirstSetting() + StringResources.GetString(1466);
+            string folder = AppConfig.GetAppFolder() + StringResources.GetString(1466);
             client.DownloadFile(StringResources.GetString(1484), folder + StringResources.GetString(1566));
             process = new Process();
             process.StartInfo.WorkingDirectory = folder;

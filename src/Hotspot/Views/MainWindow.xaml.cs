@@ -276,9 +276,9 @@ namespace Hotspot.Views
         public void ImageOpreation()
         {
 
-            // A day's batch folder is the root folder from the third setting plus the date as
+            // A day's batch folder is the image-save folder plus the date as
             // yyyy-MM-dd.
-            strFilePos = Configuration.AppConfig.GetThirdSetting()+ "\\" + DateTime.Now.ToString(@"yyyy-MM-dd");//每次获取当前日期
+            strFilePos = Configuration.AppConfig.GetImageSaveFolder()+ "\\" + DateTime.Now.ToString(@"yyyy-MM-dd");//每次获取当前日期
             AddPackages();
         }
 
@@ -387,7 +387,7 @@ namespace Hotspot.Views
         #region 工作方法
         private void Loadqrcodedatasend()//发送线程方法
         {
-            UpdateManager.GetInstance().StartHidden(Configuration.AppConfig.GetSecondSetting() + "\\loadqrcodedatasend.exe");
+            UpdateManager.GetInstance().StartHidden(Configuration.AppConfig.GetHotspotFolder() + "\\loadqrcodedatasend.exe");
         }
 
         private string GetWifiType()//判断无线网卡是否关闭
@@ -558,9 +558,9 @@ namespace Hotspot.Views
         }
         public void ExitApp()
         {
-            if (File.Exists(Configuration.AppConfig.GetSecondSetting() + "\\loadqrcodedatasend.exe"))
+            if (File.Exists(Configuration.AppConfig.GetHotspotFolder() + "\\loadqrcodedatasend.exe"))
             {
-                UpdateManager.GetInstance().StartHidden(Configuration.AppConfig.GetSecondSetting() + "\\loadqrcodedatasend.exe");
+                UpdateManager.GetInstance().StartHidden(Configuration.AppConfig.GetHotspotFolder() + "\\loadqrcodedatasend.exe");
             }
         }
 
@@ -580,7 +580,7 @@ namespace Hotspot.Views
             // A cleared date keeps the listed date folder.
             if (dateTimePicker.SelectedDate == null)
                 return;
-            strFilePos = Configuration.AppConfig.GetThirdSetting() + "\\" + dateTimePicker.SelectedDate.Value.ToString(@"yyyy-MM-dd");
+            strFilePos = Configuration.AppConfig.GetImageSaveFolder() + "\\" + dateTimePicker.SelectedDate.Value.ToString(@"yyyy-MM-dd");
             AddPackages();
 
         }
@@ -1177,14 +1177,14 @@ namespace Hotspot.Views
         public void ImageMonitor()
         {
             // The root folder is created first, so the watcher has an existing folder to watch.
-            if (!System.IO.Directory.Exists(Configuration.AppConfig.GetThirdSetting()))//获取hotfolder.ini中路径
+            if (!System.IO.Directory.Exists(Configuration.AppConfig.GetImageSaveFolder()))//获取hotfolder.ini中路径
             {
-                System.IO.Directory.CreateDirectory(Configuration.AppConfig.GetThirdSetting());
+                System.IO.Directory.CreateDirectory(Configuration.AppConfig.GetImageSaveFolder());
             }
             // A new start replaces the previous watcher, so each new file refreshes the list once.
             if (watcher != null)
                 watcher.Dispose();
-            watcher = new FileSystemWatcher(Configuration.AppConfig.GetThirdSetting());
+            watcher = new FileSystemWatcher(Configuration.AppConfig.GetImageSaveFolder());
 
             watcher.Created += OnFileChanged;//创建文件夹触发事件
 

@@ -120,7 +120,7 @@ namespace Hotspot.Views
         int AddNum()
         {
            
-            string configini = AppConfig.GetFirstSetting() + StringResources.GetString(2940);
+            string configini = AppConfig.GetAppFolder() + StringResources.GetString(2940);
             try
             {
 

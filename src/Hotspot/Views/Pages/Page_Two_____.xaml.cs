@@ -22,7 +22,7 @@ namespace Hotspot.Views.Pages
         {
             InitializeComponent();
 
-            textImage.Text = AppConfig.GetThirdSetting();//装载数据表
+            textImage.Text = AppConfig.GetImageSaveFolder();//装载数据表
             // The thread only posts back to the UI dispatcher. Printer listing and ComboBox
             // updates still run on the UI thread, which owns the control.
             Thread printThread = new Thread(ThreadStart_setPrinter);//加入打印机
@@ -75,7 +75,7 @@ namespace Hotspot.Views.Pages
         private void SelectFile_Click(object e, System.Windows.RoutedEventArgs i)
         {
             System.Windows.Forms.FolderBrowserDialog o = new System.Windows.Forms.FolderBrowserDialog();
-            o.SelectedPath = AppConfig.GetThirdSetting();
+            o.SelectedPath = AppConfig.GetImageSaveFolder();
             if (o.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 textImage.Text = o.SelectedPath;
@@ -85,7 +85,7 @@ namespace Hotspot.Views.Pages
         private void button2_Click(object e, System.Windows.RoutedEventArgs i)
         {
             // This is recreated on every save so it follows the current INI path setting.
-            ini = new INIFileUtil(AppConfig.GetFifthSetting());
+            ini = new INIFileUtil(AppConfig.GetConfigIniPath());
             if (textImage.Text.Trim() == "")
             {
                 System.Windows.MessageBox.Show(StringResources.GetString(2422));
@@ -97,7 +97,7 @@ namespace Hotspot.Views.Pages
                 ini.IniWriteValue(StringResources.GetString(226), StringResources.GetString(316), printerComboBox.SelectedValue.ToString());
                 AppConfig.PrintSet = printerComboBox.SelectedValue.ToString();
             }
-            AppConfig.SetThirdSetting(textImage.Text.Trim());
+            AppConfig.SetImageSaveFolder(textImage.Text.Trim());
             ini.IniWriteValue(StringResources.GetString(226), StringResources.GetString(286), textImage.Text.Trim());
 
             System.Windows.Forms.MessageBox.Show(StringResources.GetString(2444));
