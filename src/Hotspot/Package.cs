@@ -15,7 +15,7 @@ namespace Hotspot
         /// <summary>
         /// The batch folder.
         /// </summary>
-        public string out_packagepath { get; private set; }
+        public string PackagePath { get; private set; }
 
         /// <summary>
         /// The first photo found in the batch; the tile menu cuts the batch folder out of it.
@@ -46,7 +46,7 @@ namespace Hotspot
 
         public Package(string packagepath, string imagepath, int imagecount)
         {
-            out_packagepath = packagepath;
+            PackagePath = packagepath;
             ImagePath = imagepath;
             imagesource = new Scence(imagepath).imagesource;
             PackageName = Path.GetFileName(packagepath);

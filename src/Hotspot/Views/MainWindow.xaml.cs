@@ -34,9 +34,9 @@ namespace Hotspot.Views
         private Process process1;
         private Process process2;
         private Boolean isStartServer;
-        private String outString;
+        private String openPackagePath;
         public string ip_stringC;
-        public string strFilePos;
+        public string dateFolderPath;
 
         private INIFileUtil iniFileUtil;
         private bool isFirstServer;
@@ -268,17 +268,16 @@ namespace Hotspot.Views
             sendqr.SetApartmentState(ApartmentState.STA);
             sendqr.Start();
             
-            OnInitial();//wnmp工作状态判断
-            StartCheckWnmpTask();
+            OnInitial();//服务工作状态判断
+            StartCheckServerTask();
             ImageOpreation();
         }
 
         public void ImageOpreation()
         {
 
-            // A day's batch folder is the image-save folder plus the date as
-            // yyyy-MM-dd.
-            strFilePos = Configuration.AppConfig.GetImageSaveFolder()+ "\\" + DateTime.Now.ToString(@"yyyy-MM-dd");//每次获取当前日期
+            // A day's batch folder is the image-save folder plus the date as yyyy-MM-dd.
+            dateFolderPath = Configuration.AppConfig.GetImageSaveFolder()+ "\\" + DateTime.Now.ToString(@"yyyy-MM-dd");//每次获取当前日期
             AddPackages();
         }
 
@@ -292,7 +291,7 @@ namespace Hotspot.Views
         }
 
         #region 刷新boss工作状态
-        public void StartCheckWnmpTask()
+        public void StartCheckServerTask()
         {
             //创建一个定时器对象实例
             aTimer = new System.Timers.Timer();
@@ -328,8 +327,8 @@ namespace Hotspot.Views
         {
             // GetProcessesByName takes the name without ".exe". A lamp turns green when at least
             // one process of each name it shows exists.
-            Process[] processMS = Process.GetProcessesByName("Hotspot.HotSpot");
-            if (processMS.Length <= 0)
+            Process[] hotspotProcesses = Process.GetProcessesByName("Hotspot.HotSpot");
+            if (hotspotProcesses.Length <= 0)
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -344,8 +343,8 @@ namespace Hotspot.Views
                 }), null);
             }
 
-            Process[] processapach = Process.GetProcessesByName("Hotspot.hotfolder");
-            if (processapach.Length <= 0 || processMS.Length <= 0)
+            Process[] hotFolderProcesses = Process.GetProcessesByName("Hotspot.hotfolder");
+            if (hotFolderProcesses.Length <= 0 || hotspotProcesses.Length <= 0)
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -360,8 +359,8 @@ namespace Hotspot.Views
                 }));
             }
 
-            Process[] processhot = Process.GetProcessesByName("Hotspot.Server");
-            if (processhot.Length <= 0)
+            Process[] serverProcesses = Process.GetProcessesByName("Hotspot.Server");
+            if (serverProcesses.Length <= 0)
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -425,8 +424,7 @@ namespace Hotspot.Views
             // 14th space-separated field. A different layout or language throws here.
             int out_indextext = wifipasscode.IndexOf(@":");
             string out_passcode = wifipasscode.Substring(out_indextext + 10);
-            string out_pass = out_passcode;
-            txtwifipsd.Text = out_pass.Split('\n')[6].Split(' ')[13].Trim();
+            txtwifipsd.Text = out_passcode.Split('\n')[6].Split(' ')[13].Trim();
         }
 
 
@@ -580,7 +578,7 @@ namespace Hotspot.Views
             // A cleared date keeps the listed date folder.
             if (dateTimePicker.SelectedDate == null)
                 return;
-            strFilePos = Configuration.AppConfig.GetImageSaveFolder() + "\\" + dateTimePicker.SelectedDate.Value.ToString(@"yyyy-MM-dd");
+            dateFolderPath = Configuration.AppConfig.GetImageSaveFolder() + "\\" + dateTimePicker.SelectedDate.Value.ToString(@"yyyy-MM-dd");
             AddPackages();
 
         }
@@ -684,7 +682,7 @@ namespace Hotspot.Views
             }
             // If no such adapter exists, connetname keeps the empty value set in the constructor.
             // Quotes are stripped for the same reason as in the create command.
-            string out_ip = (@"cmd.exe /c netsh interface ip set address name=""" + connetname.Replace("\"", "") + @""" source=static addr=192.168.137.1").ToString();
+            string out_ip = @"cmd.exe /c netsh interface ip set address name=""" + connetname.Replace("\"", "") + @""" source=static addr=192.168.137.1";
             UpdateManager.GetInstance().ExecuteCommand(out_ip);
         }
 
@@ -706,9 +704,9 @@ namespace Hotspot.Views
                 Packages[0].IsSelected = true;
                 currentPackage = Packages[0];
             }
-            // A null outString means no batch is open. Printing is disabled, deletion applies to
-            // the whole date folder, and the folder watcher may refresh the list.
-            outString = null;
+            // A null openPackagePath means no batch is open. Printing is disabled, deletion applies
+            // to the whole date folder, and the folder watcher may refresh the list.
+            openPackagePath = null;
             btnAllPrint.IsEnabled = false;
         }
 
@@ -718,7 +716,7 @@ namespace Hotspot.Views
             // instead of the previous date's batches.
             Packages = new ObservableCollection<Package>();
 
-            List<string> dirs = DirectoryHelper.GetSubDirectories(strFilePos);
+            List<string> dirs = DirectoryHelper.GetSubDirectories(dateFolderPath);
             if (dirs == null)
             {
                 return;
@@ -731,8 +729,7 @@ namespace Hotspot.Views
                 string[] filesList = Directory.GetFiles(item, @"*.jpg*", SearchOption.AllDirectories);
                 if (filesList.Length > 0)
                 {
-                    string imgPath = item;
-                    Package package = new Package(imgPath,
+                    Package package = new Package(item,
                         filesList[0],
                         filesList.Length);
 
@@ -782,7 +779,7 @@ namespace Hotspot.Views
             UserControl uc = cm.PlacementTarget as UserControl;
             Package package = (Package)uc.Content;
             string filepath = package.ImagePath;//存储文件路径
-            int tkey = filepath.IndexOf("\\", strFilePos.Length + 2);
+            int tkey = filepath.IndexOf("\\", dateFolderPath.Length + 2);
             filepath = filepath.Substring(0, tkey);
 
             Process.Start("explorer.exe", filepath);
@@ -797,7 +794,7 @@ namespace Hotspot.Views
             usercontrols.Remove(uc);
 
             string filepath = package.ImagePath;
-            int tkey = filepath.IndexOf("\\", strFilePos.Length + 2);
+            int tkey = filepath.IndexOf("\\", dateFolderPath.Length + 2);
             filepath = filepath.Substring(0, tkey);
             DirectoryHelper.DeleteDirectory(filepath);
             Thread.Sleep(200);
@@ -824,11 +821,11 @@ namespace Hotspot.Views
 
             usercontrols_scence = new ObservableCollection<UserControl>();
 
-            foreach (var package in Scences)
+            foreach (var scence in Scences)
             {
                 UserControl userctrl = new UserControl();
                 userctrl.Margin = new Thickness(15, 15, 15, 15);
-                userctrl.Content = package;
+                userctrl.Content = scence;
                 userctrl.ContentTemplate = (DataTemplate)this.FindResource("ScencePanel");
                 userctrl.MouseLeftButtonUp += userctrl_MouseLeftButtonUp;
                 userctrl.MouseDoubleClick += usercontrol_MouseDoubleClick_1;
@@ -873,19 +870,19 @@ namespace Hotspot.Views
         //监听鼠标事件改变图片点击状态
         private void userctrl_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            Scence package = (Scence)((UserControl)sender).Content;
+            Scence scence = (Scence)((UserControl)sender).Content;
             currentScence.IsSelected = false;
-            package.IsSelected = true;
-            currentScence = package;
+            scence.IsSelected = true;
+            currentScence = scence;
         }
 
         private void usercontrol_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             Package package = (Package)((UserControl)sender).Content;
-            OutputScences(package.out_packagepath);
+            OutputScences(package.PackagePath);
             // Keeping the opened batch path enables printing and makes deletion target only this
             // batch.
-            outString = package.out_packagepath;
+            openPackagePath = package.PackagePath;
             btnAllPrint.IsEnabled = true;
         }
 
@@ -906,29 +903,29 @@ namespace Hotspot.Views
             {
                 string messageboxTxt = "";
                 String folderpath = null;
-                if (outString != null)
+                if (openPackagePath != null)
                 {
                     // The prompt shows only the last path segment, the batch folder's own name.
-                    int index = outString.LastIndexOf("\\");
-                    folderpath = outString.Substring(index + 1);
+                    int index = openPackagePath.LastIndexOf("\\");
+                    folderpath = openPackagePath.Substring(index + 1);
                     messageboxTxt = "确认删除" + folderpath + "这个文件夹吗？";
                 }
                 else
                 {
-                    messageboxTxt = "确认删除" + Path.GetFileName(strFilePos) + "这个文件夹集合吗？";
+                    messageboxTxt = "确认删除" + Path.GetFileName(dateFolderPath) + "这个文件夹集合吗？";
                 }
                 string caption = "提示";
                 MessageBoxButton buttons = MessageBoxButton.YesNo;
                 MessageBoxImage icons = MessageBoxImage.Question;
                 if (MessageBox.Show(messageboxTxt, caption, buttons, icons) == MessageBoxResult.Yes)
                 {
-                    if (outString != null)
+                    if (openPackagePath != null)
                     {
-                        if (Directory.Exists(outString))
+                        if (Directory.Exists(openPackagePath))
                         {
                             UpdateManager.GetInstance().RunWithLoading(() =>
                             {
-                                DirectoryHelper.DeleteDirectory(outString);
+                                DirectoryHelper.DeleteDirectory(openPackagePath);
                                 Thread.Sleep(200);
                             }
                             , "正在删除...");
@@ -937,11 +934,11 @@ namespace Hotspot.Views
                     }
                     else
                     {
-                        if (Directory.Exists(strFilePos))
+                        if (Directory.Exists(dateFolderPath))
                         {
                             UpdateManager.GetInstance().RunWithLoading(() =>
                             {
-                                DirectoryHelper.DeleteDirectory(strFilePos);
+                                DirectoryHelper.DeleteDirectory(dateFolderPath);
                                 Thread.Sleep(200);
                             }
                              , "正在删除...");
@@ -962,18 +959,18 @@ namespace Hotspot.Views
             // Printing and deleting are only available to registered users.
             if (Configuration.AppConfig.GetEighthFlag())
             {
-                if (outString != null)//判断是否选中文件
+                if (openPackagePath != null)//判断是否选中文件
                 {
                     string messageboxTxt = "";
                     string folderpath = null;
-                    var index = outString.LastIndexOf("\\");
-                    folderpath = outString.Substring(index + 1);
+                    var index = openPackagePath.LastIndexOf("\\");
+                    folderpath = openPackagePath.Substring(index + 1);
                     messageboxTxt = "确认打印" + folderpath + "这个文件夹吗？";
 
                     string caption = "提示";
                     MessageBoxButton buttons = MessageBoxButton.YesNo;
                     MessageBoxImage icons = MessageBoxImage.Question;
-                    if (MessageBox.Show(messageboxTxt, caption, buttons, icons) == MessageBoxResult.Yes && Directory.Exists(outString))
+                    if (MessageBox.Show(messageboxTxt, caption, buttons, icons) == MessageBoxResult.Yes && Directory.Exists(openPackagePath))
                     {
                         // A null PrintSet means no printer has been configured.
                         if (Configuration.AppConfig.PrintSet == null)
@@ -983,11 +980,11 @@ namespace Hotspot.Views
                         }
 
                         //获取该路径下全部图片文件
-                        string[] filesList = Directory.GetFiles(outString, @"*.jpg*", SearchOption.AllDirectories);
+                        string[] filesList = Directory.GetFiles(openPackagePath, @"*.jpg*", SearchOption.AllDirectories);
                         // Every image is sent as its own print job.
                         foreach (string str in filesList)
                         {
-                            printayndz(str);
+                            PrintImageFile(str);
                         }
                     }
                 }
@@ -999,10 +996,10 @@ namespace Hotspot.Views
 
         }
 
-        private void printayndz(string picstu)
+        private void PrintImageFile(string imagePath)
         {
             ImagePrinter fileToPrint = new ImagePrinter();
-            fileToPrint.fileName = picstu;
+            fileToPrint.fileName = imagePath;
             PrintDocument printDoc = new PrintDocument();
             printDoc.PrinterSettings.PrinterName = Configuration.AppConfig.PrintSet;
 
@@ -1012,8 +1009,7 @@ namespace Hotspot.Views
 
             // StandardPrintController prints without the progress dialog that a PrintDocument
             // shows by default.
-            PrintController printcontroller1 = new StandardPrintController();//设置打印机PrintController
-            printDoc.PrintController = printcontroller1;
+            printDoc.PrintController = new StandardPrintController();//设置打印机PrintController
 
             printDoc.PrintPage += new PrintPageEventHandler(fileToPrint.OnPrintPage);
             printDoc.Print();
@@ -1035,7 +1031,7 @@ namespace Hotspot.Views
                 RectangleF pageRect = new Rectangle(0, 0, e.PageBounds.Width, e.PageBounds.Height);
                 // The source and destination rectangles come from Calculations in Scale mode,
                 // fitted to the full page.
-                Hotspot.HotFolderMonitor.Calculations.CopyCoordinates coords = Hotspot.HotFolderMonitor.Calculations.ComputeCopyCoords(pageRect, (SizeF)image.Size, Hotspot.HotFolderMonitor.CroppingModes.Scale);
+                Hotspot.HotFolderMonitor.Calculations.CopyCoordinates coords = Hotspot.HotFolderMonitor.Calculations.ComputeCopyCoords(pageRect, image.Size, Hotspot.HotFolderMonitor.CroppingModes.Scale);
                 e.Graphics.DrawImage(image, coords.Destination, coords.Source, GraphicsUnit.Pixel);
                 image.Dispose();
             }
@@ -1078,11 +1074,11 @@ namespace Hotspot.Views
         {
             // These strings come from the CommandParameter values in MainWindow.xaml. A new case
             // needs the same text there.
-            string Action = ((MenuItem)sender).CommandParameter.ToString();
-            if (Action.Length == 0)
+            string action = ((MenuItem)sender).CommandParameter.ToString();
+            if (action.Length == 0)
                 return;
 
-            switch (Action)
+            switch (action)
             {
                 case "ShowWindow_Config":
                     Window windowConfig = new WindowConfig();
@@ -1096,7 +1092,7 @@ namespace Hotspot.Views
                     }
                     Window windowReg = new Window_Reg();
                     bool? result = windowReg.ShowDialog();
-                    if (result == true || result == true)
+                    if (result == true)
                     {
                         labTitle.Content = "已注册用户";
                     }
@@ -1112,7 +1108,7 @@ namespace Hotspot.Views
                             Microsoft.Win32.SaveFileDialog sfd = new Microsoft.Win32.SaveFileDialog();
                             sfd.Filter = @"图像文件(*.JPG)|*.JPG";
                             bool? result1 = sfd.ShowDialog();
-                            if (result1 == true || result1 == true)
+                            if (result1 == true)
                             {
                                 // If Source is empty or not a BitmapSource, the save fails and
                                 // ends in the catch below.
@@ -1206,7 +1202,7 @@ namespace Hotspot.Views
                     {
                         // While a batch is open the list is not rebuilt, so the open batch view
                         // stays on screen.
-                        if (outString == null)
+                        if (openPackagePath == null)
                         {
                             Thread.Sleep(100);
                             AddPackages();
