@@ -262,19 +262,19 @@ namespace Hotspot.Model
 
     public class MyEventArgs : EventArgs
     {
-        private int positionY;
-        private int positionX;
+        private int nextIndex;
+        private int prevIndex;
 
-        public int PositionY
+        public int NextIndex
         {
-            get { return positionY; }
-            set { positionY = value; }
+            get { return nextIndex; }
+            set { nextIndex = value; }
         }
 
-        public int PositionX
+        public int PrevIndex
         {
-            get { return positionX; }
-            set { positionX = value; }
+            get { return prevIndex; }
+            set { prevIndex = value; }
         }
     }
 }

@@ -22,8 +22,7 @@ namespace Hotspot.Views.Pages
             // instance.
             Page_Two_系统设置.TabChange += (sender, args) =>
             {
-                // PositionY carries the tab index to select, taken from nextIndex in HandlerEvent.
-                TabControl_Main.SelectedIndex = args.PositionY;
+                TabControl_Main.SelectedIndex = args.NextIndex;
             };
         }
     }

@@ -17,7 +17,7 @@ namespace Hotspot.Views.Pages
             Label_Version.Content = StringResources.GetString(2624) + Application.ResourceAssembly.GetName().Version.ToString();
         }
 
-        private void Hyperlink_Access_Click(object e, System.Windows.RoutedEventArgs i)
+        private void Hyperlink_Access_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             // The shared instance starts an update check on every click.
             UpdateManager.GetInstance().Update();

@@ -50,10 +50,9 @@ namespace Hotspot.Views.Pages
         }
 
         //抛事件
-        private void HandlerEvent2(int index, int size)
+        private void HandlerEvent2(int nextIndex, int prevIndex)
         {
-            // index is passed as the next tab and size as the previous one.
-            HandlerEvent(index, size, StringResources.GetString(2410));
+            HandlerEvent(nextIndex, prevIndex, StringResources.GetString(2410));
         }
         /// <summary>
         /// /传递数据选项卡页码
@@ -66,23 +65,23 @@ namespace Hotspot.Views.Pages
             if (TabChange != null)
             {
                 MyEventArgs tabArgs = new MyEventArgs();
-                tabArgs.PositionY = nextIndex;
-                tabArgs.PositionX = prevIndex;
+                tabArgs.NextIndex = nextIndex;
+                tabArgs.PrevIndex = prevIndex;
                 TabChange.Invoke(this, tabArgs);
             }
         }
         #region Button
-        private void SelectFile_Click(object e, System.Windows.RoutedEventArgs i)
+        private void SelectFile_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog o = new System.Windows.Forms.FolderBrowserDialog();
-            o.SelectedPath = AppConfig.GetImageSaveFolder();
-            if (o.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
+            dialog.SelectedPath = AppConfig.GetImageSaveFolder();
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                textImage.Text = o.SelectedPath;
+                textImage.Text = dialog.SelectedPath;
             }
         }
         INIFileUtil ini = null;
-        private void button2_Click(object e, System.Windows.RoutedEventArgs i)
+        private void button2_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             // This is recreated on every save so it follows the current INI path setting.
             ini = new INIFileUtil(AppConfig.GetConfigIniPath());
