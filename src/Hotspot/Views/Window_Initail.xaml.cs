@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Threading;
 using Hotspot.Helper;
-using Configuration;
 using Resources;
 
 namespace Hotspot.Views
@@ -46,7 +45,7 @@ namespace Hotspot.Views
         {
 
             //异步方式启动
-            AddHandler1 dele = new AddHandler1(this.AddNum);
+            AddNumHandler dele = new AddNumHandler(this.AddNum);
             // Runs AddNum on a thread-pool thread; the second argument is only the state object,
             // no callback is given.
             IAsyncResult i = dele.BeginInvoke(null, StringResources.GetString(2892));//回调方法;异步操作完成时要调用的可选 AsyncCallback 委托
@@ -88,7 +87,7 @@ namespace Hotspot.Views
                 {
                     // Removing the prefix leaves only the dots; their number cycles 0 to 6.
                     // labelTip.Content must not be null, which the empty Content in XAML ensures.
-                    int unit = this.labelTip.Content.ToString().Replace(strtmp, "".ToString()).Length;
+                    int unit = this.labelTip.Content.ToString().Replace(strtmp, "").Length;
                     if (unit < 6) unit++;
                     else unit = 0;
 
@@ -120,7 +119,6 @@ namespace Hotspot.Views
         int AddNum()
         {
            
-            string configini = AppConfig.GetAppFolder() + StringResources.GetString(2940);
             try
             {
 
@@ -164,8 +162,6 @@ namespace Hotspot.Views
             backgroundWorker1.CancelAsync();
         }
 
-        #region SamListText
-
         private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             if (e.LeftButton == MouseButtonState.Pressed)
@@ -184,11 +180,10 @@ namespace Hotspot.Views
                 this.DialogResult = false;
 
         }
-        #endregion
 
 
 
-        public delegate int AddHandler1();
+        public delegate int AddNumHandler();
 
     }
 }

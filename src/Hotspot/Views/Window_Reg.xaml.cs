@@ -39,7 +39,6 @@ namespace Hotspot.Views
            }
 
 
-    #region SamListText
         ///<summary>
         /// 窗体移动
         ///<summary>
@@ -73,7 +72,6 @@ namespace Hotspot.Views
         {
             Process.Start(StringResources.GetString(3106));
         }
-        #endregion
 
         private void Hyperlink__Click(object sender, RoutedEventArgs e)
         {
