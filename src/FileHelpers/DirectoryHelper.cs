@@ -18,10 +18,10 @@ namespace FileHelpers
             List<string> fileList = new List<string>();
             try
             {
-                DirectoryInfo file = new DirectoryInfo(path);
-                foreach (FileInfo fileName in file.GetFiles("*.jpg"))
+                DirectoryInfo directory = new DirectoryInfo(path);
+                foreach (FileInfo fileInfo in directory.GetFiles("*.jpg"))
                 {
-                    fileList.Add(fileName.FullName);
+                    fileList.Add(fileInfo.FullName);
                 }
             }
             catch (System.Exception)
@@ -103,10 +103,10 @@ namespace FileHelpers
             List<string> fileList = new List<string>();
             try
             {
-                DirectoryInfo file = new DirectoryInfo(path);
-                foreach (FileInfo fileName in file.GetFiles("*.jpg"))
+                DirectoryInfo directory = new DirectoryInfo(path);
+                foreach (FileInfo fileInfo in directory.GetFiles("*.jpg"))
                 {
-                    fileList.Add(fileName.FullName);
+                    fileList.Add(fileInfo.FullName);
                 }
             }
             catch

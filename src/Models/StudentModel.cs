@@ -5,7 +5,7 @@ namespace Models
     /// </summary>
     class StudentModel
     {
-        int _before;
+        int _id;
         string _name;
 
         int _age;
@@ -16,12 +16,12 @@ namespace Models
         /// </summary>
         public int GetId()
         {
-            return this._before;
+            return this._id;
         }
 
         public void SetId(int value)
         {
-            this._before = value;
+            this._id = value;
         }
 
         public string Name

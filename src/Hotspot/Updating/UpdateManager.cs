@@ -207,11 +207,10 @@ namespace Hotspot.Updating
 
         private static void DownloadAndInstallUpdate()
         {
-            Process process = null;
             System.Net.WebClient client = new System.Net.WebClient();
             string folder = AppConfig.GetAppFolder() + StringResources.GetString(1466);
             client.DownloadFile(StringResources.GetString(1484), folder + StringResources.GetString(1566));
-            process = new Process();
+            Process process = new Process();
             process.StartInfo.WorkingDirectory = folder;
             process.StartInfo.FileName = StringResources.GetString(1594);
             process.StartInfo.Arguments = StringResources.GetString(1626) + UpdateManager.GetInstance().GetVersion() +

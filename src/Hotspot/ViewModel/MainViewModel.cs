@@ -8,10 +8,7 @@ namespace Hotspot.ViewModel
 {
    public class MainViewModel : ViewModelBase
     {
-        /// <summary>
-        /// The constructor replaces this instance, so the object built here is never used.
-        /// </summary>
-        StudentModel student = new StudentModel();
+        StudentModel student;
 
         public string StuName
         {
